@@ -1,4 +1,8 @@
 using System.ComponentModel;
+using System.Reflection;
+
+[assembly: AssemblyTitle(C1.Util.Licensing.AssemblyNames.Title)]
+[assembly: AssemblyDescription(C1.Util.Licensing.AssemblyNames.Desc)]
 
 namespace C1.Util.Licensing
 {
