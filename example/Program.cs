@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using C1.C1Schedule;
 using C1.Win.C1Schedule;
@@ -26,14 +27,26 @@ namespace Example
             Add("Team meeting", today.AddHours(14), 2, 1, 2).Categories.Add("Work");
             Add("Lunch with Ann", today.AddDays(1).AddHours(12), 1, 3, 0).Contacts.Add("Ann");
             Add("Code review", today.AddDays(3).AddHours(10), 1, 1, 1).RecurrencePattern = new RecurrencePattern();
-            var holiday = Add("Holiday", today.AddDays(4), 24, 3, 3);
-            holiday.AllDayEvent = true;
+            Add("Holiday", today.AddDays(4), 24, 3, 3).AllDayEvent = true;
             Add("Conference", today.AddDays(12).AddHours(9), 8, 2, 2).Resources.Add("Hall A");
             Controls.Add(TableView);
             Controls.Add(AgendaView);
+            // The table's field settings (captions, visibility, sort and grouping) are kept in
+            // fields.xml in the current folder from one run to the next. They are loaded before
+            // the schedule is set, so the menu's field toggles read the loaded captions.
+            if (File.Exists(FieldsFile))
+                using (var stream = File.OpenRead(FieldsFile))
+                    TableView.LoadFields(stream);
             TableView.Schedule = Schedule;
             AgendaView.Schedule = Schedule;
+            FormClosed += (s, e) =>
+            {
+                using (var stream = File.Create(FieldsFile))
+                    TableView.SaveFields(stream);
+            };
         }
+
+        private const string FieldsFile = "fields.xml";
 
         private Appointment Add(string subject, DateTime start, int hours, int label, int status)
         {

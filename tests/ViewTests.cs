@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
 using C1.Win.C1Schedule;
 using Example;
 using Xunit;
@@ -200,6 +201,38 @@ namespace Tests
             Assert.Equal(ToolStripRenderMode.System, _form.TableView.ContextMenuStrip.RenderMode);
             _form.TableView.VisualStyle = C1.Win.C1FlexGrid.VisualStyle.Dark;
             Assert.Equal(ToolStripRenderMode.Professional, _form.TableView.ContextMenuStrip.RenderMode);
+        }
+    
+        private string[] Subjects()
+        {
+            return Enumerable.Range(0, _form.TableView.RowCount).Select(i => Cell(_form.TableView, i, "Subject")).ToArray();
+        }
+
+        [Fact]
+        public void SortAndGroupIndexOrderTheRows()
+        {
+            var fields = _form.TableView.Fields;
+            fields["Subject"].Sort = SortFlags.Descending;
+            Assert.Equal(new[] { "Team meeting", "Lunch with Ann", "Holiday", "Dentist", "Conference", "Code review" }, Subjects());
+            fields["Label"].GroupIndex = 0;
+            Assert.Equal(new[] { "Dentist", "Conference", "Team meeting", "Code review", "Lunch with Ann", "Holiday" }, Subjects());
+        }
+
+        [Fact]
+        public void FieldsLoadBackAsSaved()
+        {
+            var view = _form.TableView;
+            view.Fields["Start"].Sort = SortFlags.Descending;
+            var saved = new MemoryStream();
+            view.SaveFields(saved);
+            view.Fields["Start"].Sort = SortFlags.None;
+            view.Fields["Location"].Visible = false;
+            view.Fields["Subject"].Caption = "Title";
+            var xml = System.Text.Encoding.UTF8.GetString(saved.ToArray()).Replace("Name=\"Private\"", "Name=\"Unknown\"");
+            view.LoadFields(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)));
+            Assert.Equal("Subject", view.Columns["Subject"].HeaderText);
+            Assert.True(view.Columns["Location"].Visible);
+            Assert.Equal("Conference", Subjects()[0]);
         }
     }
 }

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using C1.C1Schedule;
+using C1.Win.C1FlexGrid;
 using C1.Win.C1Schedule.ContextMenu;
 using C1.Win.C1Schedule.Extended.Localization;
 
@@ -49,6 +52,31 @@ namespace C1.Win.C1Schedule
         }
         #endregion
 
+        #region ** public methods
+
+        /// <summary>
+        /// Writes the fields' settings to the stream as XML.
+        /// </summary>
+        public void SaveFields(Stream stream)
+        {
+            new XmlSerializer(typeof(AppointmentField[])).Serialize(stream, _fields.Values.ToArray());
+        }
+
+        /// <summary>
+        /// Reads fields' settings written by <see cref="SaveFields"/> and applies each onto the
+        /// view's field of the same name; names the view has no field for are passed over.
+        /// </summary>
+        public void LoadFields(Stream stream)
+        {
+            foreach (var loaded in (AppointmentField[])new XmlSerializer(typeof(AppointmentField[])).Deserialize(stream))
+            {
+                AppointmentField field;
+                if (loaded.Name != null && _fields.TryGetValue(loaded.Name, out field))
+                    loaded.CopyTo(field);
+            }
+        }
+        #endregion
+
         #region ** implementation
 
         /// <summary>
@@ -70,6 +98,8 @@ namespace C1.Win.C1Schedule
             {
                 column.HeaderText = field.Caption;
                 column.Visible = field.Visible;
+                if (e.PropertyName == nameof(AppointmentField.Sort) || e.PropertyName == nameof(AppointmentField.GroupIndex))
+                    RefreshRows();
             };
         }
 
@@ -78,9 +108,34 @@ namespace C1.Win.C1Schedule
             return new TableViewContextMenuBuilder(this);
         }
 
+        /// <summary>
+        /// Orders the rows by the grouped fields in GroupIndex order, then by the sorted fields.
+        /// </summary>
         internal override IEnumerable<Appointment> GetRows(IEnumerable<Appointment> appointments)
         {
-            return appointments;
+            var keys = _fields.Values.Where(f => f.GroupIndex >= 0).OrderBy(f => f.GroupIndex)
+                .Concat(_fields.Values.Where(f => (f.Sort & (SortFlags.Ascending | SortFlags.Descending)) != 0)).ToList();
+            return appointments.OrderBy(a => a, Comparer<Appointment>.Create((x, y) =>
+            {
+                foreach (var field in keys)
+                {
+                    var c = Compare(field.GetPropertyValue(x), field.GetPropertyValue(y));
+                    if (c != 0)
+                        return (field.Sort & SortFlags.Descending) != 0 ? -c : c;
+                }
+                return 0;
+            }));
+        }
+
+        /// <summary>
+        /// Compares values of one type as IComparable, else by their text.
+        /// </summary>
+        private static int Compare(object x, object y)
+        {
+            var comparable = x as IComparable;
+            if (comparable != null && y != null && x.GetType() == y.GetType())
+                return comparable.CompareTo(y);
+            return string.Compare(Convert.ToString(x), Convert.ToString(y), StringComparison.CurrentCulture);
         }
 
         protected override void OnCellValueNeeded(DataGridViewCellValueEventArgs e)
