@@ -109,9 +109,13 @@ namespace Tests
                 Point(view, 1);
                 Item(Open(view), name).PerformClick();
             }
+            // A view given its schedule again replaces its builder; the old one must not answer.
+            _form.AgendaView.Schedule = _form.Schedule;
+            Point(_form.AgendaView, 0);
+            Item(Open(_form.AgendaView), "AppEdit").PerformClick();
             Assert.Equal(new[] { "EditAppointment: Team meeting", "Export: Save Appointment As: Team meeting",
                 "EditApplicationCategories: Team meeting", "EditApplicationContacts: Team meeting",
-                "EditApplicationResources: Team meeting" }, _output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+                "EditApplicationResources: Team meeting", "EditAppointment: Dentist" }, _output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Fact]

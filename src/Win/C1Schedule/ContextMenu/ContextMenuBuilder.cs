@@ -67,6 +67,7 @@ namespace C1.Win.C1Schedule.ContextMenu
                 {
                     // The menu is detached from the view before it is disposed.
                     _holder.SetC1ContextMenu(_view, null);
+                    _holder.CommandClick -= CommandClick;
                     if (_needDisposeCommandHolder) { _holder.Dispose(); }
                     _menu.Popup -= MenuPopup;
                     _menu.Dispose();
