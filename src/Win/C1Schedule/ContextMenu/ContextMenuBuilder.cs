@@ -305,14 +305,9 @@ namespace C1.Win.C1Schedule.ContextMenu
                     // busy status.
                     link.Command.Checked = link.Command.UserData == _view.PointedAppointment.BusyStatus;
                 }
-                var appLabel = _commands["AppLabel"];
-                var appShowTimeAs = _commands["AppShowTimeAs"];
-                var appCategories = _commands["AppCategories"];
-                var appContacts = _commands["AppContacts"];
-                var appResources = _commands["AppResources"];
-                var appRemove = _commands["AppRemove"];
-                appLabel.Enabled = appShowTimeAs.Enabled = appCategories.Enabled = appContacts.Enabled = appResources.Enabled = fits;
-                appRemove.Enabled = CanDeleteAppointment;
+                _commands["AppLabel"].Enabled = _commands["AppShowTimeAs"].Enabled = _commands["AppCategories"].Enabled =
+                    _commands["AppContacts"].Enabled = _commands["AppResources"].Enabled = fits;
+                _commands["AppRemove"].Enabled = CanDeleteAppointment;
             }
         }
 
